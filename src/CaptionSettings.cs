@@ -1,0 +1,6 @@
+namespace DordaVel {
+	internal class CaptionSettings {
+		public CaptionSettings() {
+		}
+	}
+}
