@@ -26,6 +26,20 @@ namespace DordaVel
         private int oldNumLines;
         private int oldBorderThickness;
 
+        public SettingsForm()
+        {
+            InitializeComponent();
+            this.resources = new ResourceManager(typeof(SettingsForm));
+            this._serverList = new BindingList<BrowseData>();
+            this.serversListBox.DataSource = this._serverList;
+            this.service = new Bonjour.DNSSDService();
+            this.eventManager = new Bonjour.DNSSDEventManager();
+            this.eventManager.ServiceFound += this.ServiceFound;
+            this.eventManager.ServiceLost += this.ServiceLost;
+            this.eventManager.ServiceResolved += this.ServiceResolved;
+            this.eventManager.OperationFailed += this.OperationFailed;
+        }
+
         #region Properties
         public class BrowseData
         {

@@ -10,7 +10,7 @@ namespace DordaVel {
 	{
 		#region Fields
 
-		private static string newVersionUrl = "http://203.0.113.5/telrafen/download/application/windows/captions/";
+		private static string newVersionUrl = Settings.Default.newVersionUrl;
 		private string newVersionString;
 		private static string setupFileName = "DordaVelInSetup.exe";
 
