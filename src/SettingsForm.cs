@@ -274,7 +274,7 @@ namespace DordaVel
 
         private void helpButton_Click(object sender, EventArgs e)
         {
-            Process.Start("http://www.captions-help.example/telrafen/");
+            Program.OpenAddress("http://www.captions-help.example/telrafen/");
         }
 
         private System.Windows.Forms.TabControl mainTabControl;

@@ -80,7 +80,7 @@ namespace DordaVel {
 
 		public void downloadNewVersion()
 		{
-			Process.Start(newVersionUrl + newVersionString + "/" + setupFileName);
+			Program.OpenAddress(newVersionUrl + newVersionString + "/" + setupFileName);
 		}
 
 		#endregion Methods

@@ -6,6 +6,17 @@ namespace DordaVel.Properties {
 	{
 		private static Settings defaultInstance = (Settings)Synchronized(new Settings());
 
+		public Settings()
+		{
+			// Mono's provider saves a setting that still has its default as an empty value, which the next start
+			// cannot read back; set again, each value is saved as it is.
+			this.SettingsSaving += delegate
+			{
+				foreach (SettingsPropertyValue value in this.PropertyValues)
+					value.PropertyValue = value.PropertyValue;
+			};
+		}
+
 		public static Settings Default
 		{
 			get { return defaultInstance; }
