@@ -243,10 +243,11 @@ namespace DordaVel {
       while (lineBreakPositions.Count > 0 && lineBreakPositions[lineBreakPositions.Count - 1] > documentText.Length) {
         lineBreakPositions.RemoveAt(lineBreakPositions.Count - 1);
       }
-      // With more than three known breaks, wrapping restarts at the third-last one, so earlier
-      // lines are not rewrapped.
-      if (lineBreakPositions.Count > 3) {
-        documentText = documentText.Substring(lineBreakPositions[lineBreakPositions.Count - 3]);
+      // Wrapping restarts where the last numLines lines began, so earlier lines are not rewrapped;
+      // the breaks after that point are found again below.
+      if (lineBreakPositions.Count > numLines) {
+        lineBreakPositions.RemoveRange(lineBreakPositions.Count - numLines, numLines);
+        documentText = documentText.Substring(lineBreakPositions[lineBreakPositions.Count - 1]);
       }
       while (documentText.Length > 0) {
         lineSpaceFound = false;
