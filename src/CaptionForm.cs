@@ -244,10 +244,12 @@ namespace DordaVel {
         lineBreakPositions.RemoveAt(lineBreakPositions.Count - 1);
       }
       // Wrapping restarts where the last numLines lines began, so earlier lines are not rewrapped;
-      // the breaks after that point are found again below.
+      // the breaks after that point are found again below. With no more lines, all are rewrapped.
       if (lineBreakPositions.Count > numLines) {
         lineBreakPositions.RemoveRange(lineBreakPositions.Count - numLines, numLines);
         documentText = documentText.Substring(lineBreakPositions[lineBreakPositions.Count - 1]);
+      } else {
+        lineBreakPositions.Clear();
       }
       while (documentText.Length > 0) {
         lineSpaceFound = false;

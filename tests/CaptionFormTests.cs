@@ -44,30 +44,29 @@ namespace DordaVel.Tests {
     public void LiveCaptionShowsTheLastLinesOfThePage() {
       // Words of uneven length, so that a break found from a wrong offset falls inside a word.
       Func<int, string> word = i => i % 3 == 0 ? "w" + i : "word" + i;
-      Func<int, string> page = count => "<html><h1>Title</h1><!-- CONTENT START --><p>" +
-                                        string.Join(" ", Enumerable.Range(1, count).Select(word)) +
+      Func<int, string> text = count => string.Join(" ", Enumerable.Range(1, count).Select(word));
+      Func<int, string> page = count => "<html><h1>Title</h1><!-- CONTENT START --><p>" + text(count) +
                                         "</p>\n<p><b>Tom</b> &amp; Jerry wa</p><!-- CONTENT END --></html>";
-      var words = 120;
+      var words = 2;
       using (Ui.Serve(18732, request => Tuple.Create(200, page(words))))
       using (var strip = Ui.Strip()) {
         var caption = Ui.Get<BorderLabel>(strip, "captionLabel");
         strip.numLines = 3;
         strip.serverUrl = "http://127.0.0.1:18732/";
-        Assert.True(Ui.Pump(() => caption.Text.EndsWith("Jerry")));
-        // Later ticks rewrap only the end of the same text: they must show the same lines.
-        var first = caption.Text;
-        Ui.Pump(() => false, 1500);
-        Assert.Equal(first, caption.Text);
-        foreach (var count in new[] {120, 180}) {
+        foreach (var count in new[] {2, 120, 180}) {
           // The page grows: the strip follows its new end without cutting a word.
           words = count;
           Assert.True(Ui.Pump(() => caption.Text.Contains(word(count) + " ")));
+          // Later ticks rewrap only the end of the same text: they must show the same lines.
+          var first = caption.Text;
+          Ui.Pump(() => false, 1500);
+          Assert.Equal(first, caption.Text);
           var lines = caption.Text.Split('\n');
-          Assert.Equal(3, lines.Length);
+          Assert.Equal(count > 2 ? 3 : 1, lines.Length);
           Assert.All(lines, line => Assert.True(TextRenderer.MeasureText(line, caption.Font).Width <= caption.Width));
           var shown = string.Join(" ", lines.Select(line => line.Trim()));
-          Assert.EndsWith(" " + word(count) + " Tom & Jerry", shown);
-          Assert.Contains(" " + shown.Substring(0, shown.IndexOf(" Tom")), page(count));
+          Assert.EndsWith(word(count) + " Tom & Jerry", shown);
+          Assert.Contains(" " + shown.Substring(0, shown.IndexOf(" Tom")), " " + text(count));
         }
       }
     }
