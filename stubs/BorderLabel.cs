@@ -22,9 +22,12 @@ namespace cSouza.WinForms.Controls {
     protected override void OnPaint(PaintEventArgs e) {
       using (var path = new GraphicsPath())
       using (var fill = new SolidBrush(ForeColor))
-      using (var outline = new Pen(borderColor, 2 * borderSize)) {
+      using (var outline = new Pen(borderColor, 2 * borderSize))
+      using (var format = new StringFormat(StringFormat.GenericDefault)) {
+        // The caller breaks the lines: one that the path draws a little wider than measured is not wrapped again.
+        format.FormatFlags |= StringFormatFlags.NoWrap;
         path.AddString(Text, Font.FontFamily, (int) Font.Style, e.Graphics.DpiY * Font.SizeInPoints / 72,
-                       ClientRectangle, StringFormat.GenericDefault);
+                       ClientRectangle, format);
         e.Graphics.SmoothingMode = SmoothingMode.AntiAlias;
         // The pen is centred on the glyph edges; the fill covers its inner half.
         outline.LineJoin = LineJoin.Round;
