@@ -330,7 +330,7 @@ namespace DordaVel {
               }
             }
             if (captionLabel.Text.Length > 0) {
-              captionLabel.Text = captionLabel.Text.Substring(0, captionLabel.Text.Length - 1);
+              captionLabel.Text = captionLabel.Text.Substring(0, captionLabel.Text.Length - Environment.NewLine.Length);
             }
           };
         // Only URLs with a scheme are fetched; otherwise the placeholder text stays.

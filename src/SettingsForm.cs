@@ -117,6 +117,11 @@ namespace DordaVel
             item.Type = regType;
             item.Domain = domain;
 
+            int index = this._serverList.IndexOf(item);
+            if ((index >= 0) && (this._serverList[index].resolver != null))
+            {
+                this._serverList[index].resolver.Stop();
+            }
             this._serverList.Remove(item);
         }
 

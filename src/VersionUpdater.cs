@@ -80,7 +80,7 @@ namespace DordaVel {
 
 		public void downloadNewVersion()
 		{
-			Program.OpenAddress(newVersionUrl + newVersionString + "/" + setupFileName);
+			Program.OpenAddress(newVersionUrl + Uri.EscapeDataString(newVersionString) + "/" + setupFileName);
 		}
 
 		#endregion Methods

@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
 using DordaVel.Properties;
 using Xunit;
 
@@ -38,6 +40,33 @@ namespace DordaVel.Tests {
         }
       } finally {
         Ui.ResetSettings();
+      }
+    }
+
+    [Fact]
+    public void YesOpensTheSetupOfTheOfferedVersionAsOneAddress() {
+      // The desktop's opener, as Mono starts it: a script that writes down how many arguments it got, and the first.
+      var opener = Path.Combine(Path.GetTempPath(), "dordavel-tests-opener");
+      var opened = Path.Combine(opener, "opened");
+      Directory.CreateDirectory(opener);
+      File.Delete(opened);
+      File.WriteAllText(Path.Combine(opener, "xdg-open"), "#!/bin/sh\necho \"$# $1\" > $0.tmp && mv $0.tmp " + opened + "\n");
+      Process.Start("chmod", "+x " + Path.Combine(opener, "xdg-open")).WaitForExit();
+      var path = Environment.GetEnvironmentVariable("PATH");
+      Environment.SetEnvironmentVariable("PATH", opener + ":" + path);
+      try {
+        using (Ui.Serve(18731, request => Tuple.Create(200, "2.1 beta"))) {
+          var updater = new VersionUpdater();
+          var available = false;
+          updater.updateAvailableCallback += (sender, e) => available = true;
+          updater.checkForUpdates();
+          Assert.True(Ui.Pump(() => available));
+          updater.downloadNewVersion();
+          Assert.True(Ui.Pump(() => File.Exists(opened)));
+          Assert.Equal("1 " + Ui.UpdateUrl + "2.1%20beta/DordaVelInSetup.exe\n", File.ReadAllText(opened));
+        }
+      } finally {
+        Environment.SetEnvironmentVariable("PATH", path);
       }
     }
 
