@@ -60,7 +60,7 @@ namespace DordaVel {
       closeButton.FlatAppearance.BorderSize = 0;
       closeButton.Name = "closeButton";
       closeButton.UseVisualStyleBackColor = false;
-      closeButton.Click += button1_Click;
+      closeButton.Click += closeButton_Click;
       // 
       // settingsButton
       // 
@@ -102,7 +102,7 @@ namespace DordaVel {
       ResumeLayout(false);
     }
 
-    private void button1_Click(object sender, EventArgs e) {
+    private void closeButton_Click(object sender, EventArgs e) {
       // Close button
       Application.Exit();
     }
