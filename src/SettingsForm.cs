@@ -3,7 +3,6 @@ namespace DordaVel
     using System;
     using System.Collections.Generic;
     using System.ComponentModel;
-    using System.Diagnostics;
     using System.Drawing;
     using System.Resources;
     using System.Windows.Forms;

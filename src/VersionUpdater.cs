@@ -3,7 +3,6 @@ namespace DordaVel {
 	using System.Net;
 	using System.Reflection;
 	using System.Windows.Forms;
-	using System.Diagnostics;
 	using DordaVel.Properties;
 
 	internal class VersionUpdater
